@@ -1,12 +1,7 @@
 using Microsoft.EnterpriseManagement.Common;
-using Microsoft.EnterpriseManagement.ConnectorFramework;
 using Microsoft.EnterpriseManagement.Configuration;
-using Microsoft.EnterpriseManagement.Configuration.IO;
 using Microsoft.EnterpriseManagement.Administration;
-using Microsoft.EnterpriseManagement.Serialization;
 using Microsoft.EnterpriseManagement;
-using Microsoft.EnterpriseManagement.OperationsManager;
-using Microsoft.EnterpriseManagement.OperationsManager.Common;
 
 namespace mm2012R2
 {
