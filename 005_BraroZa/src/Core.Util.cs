@@ -10,7 +10,6 @@ using System.Text;
 using System.Web;
 using BraroZa;
 using System.ServiceModel;
-using Microsoft.EnterpriseManagement.ConnectorFramework;
 
 namespace BraroZa
 {

@@ -1,5 +1,4 @@
 using Microsoft.EnterpriseManagement.Common;
-using Microsoft.EnterpriseManagement.ConnectorFramework;
 using Microsoft.EnterpriseManagement.Monitoring;
 using System;
 using System.Collections.Generic;
@@ -10,8 +9,6 @@ using System.Web.UI.WebControls;
 using System.Net;
 using Microsoft.EnterpriseManagement.Administration;
 using System.Security.Principal;
-using MaxwellRocco;
-using BraroZa._2016;
 using System.Web.UI.HtmlControls;
 using System.Drawing;
 using Microsoft.EnterpriseManagement;

@@ -16,7 +16,6 @@ using System.Security.AccessControl;
 using System.ComponentModel;
 using System.DirectoryServices.AccountManagement;
 using System.DirectoryServices;
-using Microsoft.EnterpriseManagement.Runtime.Lightweight;
 using Microsoft.Win32.TaskScheduler;
 using Microsoft.Win32;
 using System.Management;

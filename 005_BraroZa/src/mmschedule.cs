@@ -11,5 +11,8 @@ namespace BraroZa
         public string Category { get; set; }
 
         public int Howoften { get; set; }
+        public string NumDaysOrWeeks { get; set; }
+        public int WeeklyDaysSelected { get; set; }
+        public string CustomJobName { get; set; }
     }
 }

@@ -122,9 +122,16 @@ namespace Microsoft.EnterpriseManagement.Common
 {
     public enum TraversalDepth { OneLevel, Recursive }
 
+    public enum ObjectPropertyRetrievalBehavior { All }
+
+    /// <summary>Every query returns every property here, so the options change nothing.</summary>
     public class ObjectQueryOptions
     {
         public static readonly ObjectQueryOptions Default = new ObjectQueryOptions();
+
+        public ObjectQueryOptions() { }
+
+        public ObjectQueryOptions(ObjectPropertyRetrievalBehavior behavior) { }
     }
 
     public interface IObjectReader<T> : IEnumerable<T>
