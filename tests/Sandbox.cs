@@ -13,11 +13,15 @@ namespace Tests
     /// environment pointing the stand-ins and Mono's event log at it.</summary>
     public class Sandbox
     {
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "braroza-test-" + Guid.NewGuid().ToString("N"));
+        public readonly string Folder;
 
-        public Sandbox()
+        /// <summary>A new folder, or the given one emptied first (the started site's).</summary>
+        public Sandbox(string folder = null)
         {
+            Folder = folder ?? Path.Combine(Path.GetTempPath(), "braroza-test-" + Guid.NewGuid().ToString("N"));
             string state = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "state");
+            if (Directory.Exists(Folder))
+                Directory.Delete(Folder, true);
             Directory.CreateDirectory(Folder);
             foreach (string file in Directory.GetFiles(state))
                 File.Copy(file, Path.Combine(Folder, Path.GetFileName(file)));
@@ -31,20 +35,20 @@ namespace Tests
 
         public XElement Iis { get { return XDocument.Load(Path.Combine(Folder, "iis-state.xml")).Root; } }
 
-        /// <summary>The display names of the objects that hold a maintenance window.</summary>
+        /// <summary>The display names of the objects in a maintenance window now.</summary>
         public string[] InMaintenance
         {
             get
             {
-                return Scom.Elements("Object").Where(o => o.Element("Maintenance") != null)
+                return Scom.Elements("Object").Where(o => o.Element("Maintenance") != null && (DateTime)o.Element("Maintenance").Attribute("End") > DateTime.UtcNow)
                     .Select(o => (string)o.Attribute("DisplayName")).OrderBy(n => n, StringComparer.Ordinal).ToArray();
             }
         }
 
         /// <summary>The texts of the event log entries written under a source with an event id.</summary>
-        public string[] Events(string source, int id)
+        public string[] Events(string source, int id, string eventLog = null)
         {
-            string folder = Path.Combine(Folder, "eventlog", "Application");
+            string folder = Path.Combine(eventLog ?? Path.Combine(Folder, "eventlog"), "Application");
             if (!Directory.Exists(folder))
                 return new string[0];
             return Directory.GetFiles(folder, "*.log").Select(File.ReadAllText)

@@ -198,7 +198,7 @@ namespace Microsoft.Win32.TaskScheduler
         {
             string text = "At " + StartBoundary.ToString("h:mm tt", CultureInfo.InvariantCulture) + Recurrence;
             if (EndBoundary != DateTime.MaxValue)
-                text += ". Trigger expires at " + EndBoundary.ToString("M/d/yyyy h:mm:ss tt", CultureInfo.InvariantCulture);
+                text += ". Trigger expires at " + EndBoundary.ToString("M/d/yyyy h:mm tt", CultureInfo.InvariantCulture);
             return text;
         }
 
