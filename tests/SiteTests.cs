@@ -122,9 +122,9 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("Group.aspx", "groupCreate")]
-        [InlineData("Classes.aspx", "classesCreate")]
-        public void OlderSchedulingPagesOpenBehindTheLicenceAndCheckTheirInput(string path, string create)
+        [InlineData("Group.aspx", "GroupDDList1", "groupCreate")]
+        [InlineData("Classes.aspx", null, "classesCreate")]
+        public void OlderSchedulingPagesOpenBehindTheLicenceAndCheckTheirInput(string path, string list, string create)
         {
             new Sandbox(Site.Folder);
             WebForm page = WebForm.Get(path);
@@ -138,6 +138,11 @@ namespace Tests
             Assert.Equal("", daily.Set("EndRecurrenceChk", "on").Post("EndRecurrenceChk", false).Value("RecEndDate"));
 
             Assert.Equal("***Error**** No Objects For Maintenance Selected", page.Post(create).Text("Label11"));
+            if (list == null)
+                return; // Classes lists no object while its class list holds only the licence item.
+            string item = System.Text.RegularExpressions.Regex.Match(page.Html, "id=\"ctl00_ContentPlaceHolder1_" + list + "\">\\s*<option value=\"([^\"]*)\"").Groups[1].Value;
+            WebForm past = page.Set(list, item).Set("txtDate", DateTime.Now.AddHours(-1).ToString(Format)).Post(create);
+            Assert.Equal("***Error****   Start Time has already passed", past.Text("Label11"));
             Assert.Empty(new TaskService().RootFolder.Tasks);
         }
 
