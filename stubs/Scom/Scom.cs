@@ -216,8 +216,6 @@ namespace Microsoft.EnterpriseManagement.Monitoring
     {
         public DateTime StartTime { get; internal set; }
         public DateTime ScheduledEndTime { get; internal set; }
-        public MaintenanceModeReason Reason { get; internal set; }
-        public string Comments { get; internal set; }
     }
 
     public class PartialMonitoringObject
@@ -257,9 +255,7 @@ namespace Microsoft.EnterpriseManagement.Monitoring
             return new MaintenanceWindow
             {
                 StartTime = ((DateTime)mm.Attribute("Start")).ToUniversalTime(),
-                ScheduledEndTime = ((DateTime)mm.Attribute("End")).ToUniversalTime(),
-                Reason = (MaintenanceModeReason)Enum.Parse(typeof(MaintenanceModeReason), (string)mm.Attribute("Reason")),
-                Comments = (string)mm.Attribute("Comment")
+                ScheduledEndTime = ((DateTime)mm.Attribute("End")).ToUniversalTime()
             };
         }
 
@@ -339,7 +335,6 @@ namespace Microsoft.EnterpriseManagement.Administration
     public class ManagementServer
     {
         public Guid Id { get; internal set; }
-        public string Name { get; internal set; }
     }
 
     public class ManagementGroupAdministration
@@ -347,7 +342,7 @@ namespace Microsoft.EnterpriseManagement.Administration
         public IList<ManagementServer> GetAllManagementServers()
         {
             return Store.Load().Root.Elements("Object").Where(o => (bool?)o.Attribute("ManagementServer") == true)
-                .Select(o => new ManagementServer { Id = new Guid((string)o.Attribute("Id")), Name = (string)o.Attribute("DisplayName") }).ToList();
+                .Select(o => new ManagementServer { Id = new Guid((string)o.Attribute("Id")) }).ToList();
         }
     }
 
