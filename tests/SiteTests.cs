@@ -90,13 +90,14 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("1_Groups.aspx")]
+        [InlineData("")] // the site's root, which opens 1_Groups.aspx
         [InlineData("Unix.aspx")]
         [InlineData("Class.aspx")]
         public void SchedulingPagesOpenBehindTheLicenceAndShowTheirPanels(string path)
         {
             new Sandbox(Site.Folder);
             WebForm page = WebForm.Get(path);
+            Assert.Equal(path == "" ? "1_Groups.aspx" : path, page.Path);
             DateTime start = DateTime.ParseExact(page.Value("txtDate"), Format, null);
             Assert.InRange((start - DateTime.Now).TotalMinutes, 0, 3);
             Assert.Equal(start.AddMinutes(30).ToString(Format), page.Value("txtDate2"));

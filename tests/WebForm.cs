@@ -62,16 +62,17 @@ namespace Tests
         const string Prefix = "ctl00$ContentPlaceHolder1$";
         static readonly HttpClient Client = new HttpClient();
 
+        /// <summary>Where the page's form posts back to.</summary>
         public readonly string Path;
         public readonly string Html;
         readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
         WebForm(string path, HttpResponseMessage response)
         {
-            Path = path;
             Html = response.Content.ReadAsStringAsync().Result;
             if (response.StatusCode != HttpStatusCode.OK)
                 throw new Exception(path + ": " + response.StatusCode + "\n" + Html);
+            Path = WebUtility.HtmlDecode(Regex.Match(Html, "<form\\b[^>]*\\baction=\"([^\"]*)\"").Groups[1].Value);
             foreach (Match input in Regex.Matches(Html, "<input\\b[^>]*>"))
             {
                 Dictionary<string, string> a = Attributes(input.Value);
