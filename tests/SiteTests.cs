@@ -4,8 +4,12 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Xml.Linq;
 using BraroZa;
 using Microsoft.Win32.TaskScheduler;
 using Xunit;
@@ -181,6 +185,60 @@ namespace Tests
 
             foreach (string operation in new[] { "GetGroups", "GetComputers", "GetClasses" })
                 Assert.Contains("<s:Fault>", Soap(operation, ""));
+        }
+    }
+
+    public class InstantPageTests
+    {
+        /// <summary>A page made as ASP.NET makes it, holding the named controls of its markup.</summary>
+        static T NewPage<T>(params string[] controls) where T : new()
+        {
+            // Marked as Mono's ASP.NET host marks a site's domain, so that the site's own web.config,
+            // copied beside the tests, is the configuration the page reads.
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
+            T page = new T();
+            foreach (string id in controls)
+            {
+                FieldInfo field = typeof(T).GetField(id, BindingFlags.Instance | BindingFlags.NonPublic);
+                field.SetValue(page, Activator.CreateInstance(field.FieldType));
+            }
+            return page;
+        }
+
+        static T Control<T>(object page, string id)
+        {
+            return (T)page.GetType().GetField(id, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+        }
+
+        static XElement Window(Sandbox box, string name)
+        {
+            return box.Scom.Elements("Object").Single(o => (string)o.Attribute("DisplayName") == name).Element("Maintenance");
+        }
+
+        [Fact]
+        public void InstantAndOneClickPutAComputerIntoMaintenanceBehindTheLicence()
+        {
+            Sandbox box = new Sandbox();
+            InstantMM instant = NewPage<InstantMM>("MessageLabel", "optionPanel");
+            instant.MMLinknow("WEB01.Contoso.Local", "45", "Server Maintenance", "PlannedOther", false, null);
+            XElement window = Window(box, "web01.contoso.local");
+            Assert.Equal(45, ((DateTime)window.Attribute("End") - (DateTime)window.Attribute("Start")).TotalMinutes, 1);
+            Assert.Equal("Instant Maintenance Mode - Set by User:" + Environment.UserName, (string)window.Attribute("Comment"));
+            Assert.Equal("<b>WEB01.Contoso.Local</b> has been placed into Maintenance Mode for 45 Minutes", Control<Label>(instant, "MessageLabel").Text);
+            Assert.True(Control<HtmlGenericControl>(instant, "optionPanel").Visible);
+            instant.StopMMNow("WEB01.Contoso.Local", null);
+            Assert.Empty(box.InMaintenance);
+            instant.MMLinknow("nosuch01", "45", "Server Maintenance", "PlannedOther", false, null);
+            Assert.Equal("***Error**** nosuch01 not found in SCOM or User does not have access in SCOM", Control<Label>(instant, "MessageLabel").Text);
+
+            OneClick oneClick = NewPage<OneClick>("Label1");
+            oneClick.MMLinknow("lnx01.contoso.local", "60", "Server Maintenance", "PlannedOther");
+            window = Window(box, "lnx01.contoso.local");
+            Assert.Equal(60, ((DateTime)window.Attribute("End") - (DateTime)window.Attribute("Start")).TotalMinutes, 1);
+            Assert.Equal(new[] { "lnx01.contoso.local" }, box.InMaintenance);
+            Assert.Single(box.Events("SCOM2012MMScheduler", 911));
         }
     }
 
