@@ -66,8 +66,8 @@ namespace mm2012
                     foreach (string curName in name)
                     {
                         //Filter classes by the provided class name
-                        string quote = "'" + comparator + "'\"";
-                        string criteriaString = "\"Name = " + quote;
+                        string quote = "'" + comparator + "'";
+                        string criteriaString = "Name = " + quote;
 
                         ManagementPackClassCriteria criteria = new ManagementPackClassCriteria(criteriaString);
                         IList<ManagementPackClass> agentClass = mg.EntityTypes.GetClasses(criteria);

@@ -303,8 +303,8 @@ namespace BraroZa
             {
                 foreach (string obj in arry)
                 {
-                    string classNameQ = "'" + className.Replace("'", "''") + "'\"";
-                    ManagementPackClassCriteria monitoringClassCriteria = new ManagementPackClassCriteria(@"""Name = " + classNameQ);
+                    string classNameQ = "'" + className.Replace("'", "''") + "'";
+                    ManagementPackClassCriteria monitoringClassCriteria = new ManagementPackClassCriteria("Name = " + classNameQ);
                     IList<ManagementPackClass> mpClasses = managementGroup.EntityTypes.GetClasses(monitoringClassCriteria);
                     List<MonitoringObject> taskAgent = new List<MonitoringObject>();
                     IObjectReader<MonitoringObject> moTaskagent = managementGroup.EntityObjects.GetObjectReader<MonitoringObject>(mpClasses[0], ObjectQueryOptions.Default);
