@@ -86,6 +86,11 @@ namespace Tests
             Assert.NotNull(TaskNamed(done.Text("Label10")));
             Assert.NotNull(TaskNamed(done.Text("Label5")));
 
+            // Daily, after the monthly "The" radio was picked, stays daily.
+            WebForm daily = WebForm.Get("Subscription.aspx").Set("howOftenDDL", "4").Post("howOftenDDL", false).Set("MonthlyMode", "OnWeekRadio").Post("OnWeekRadio", false);
+            done = daily.Set("howOftenDDL", "2").Post("howOftenDDL", false).Set("SubscriptionDDList1", "Subscription2b1a6d0e_web").Set("commentBox", "daily").Post("subscriptCreate");
+            Assert.IsType<DailyTrigger>(TaskNamed(done.Text("Label10")).Definition.Triggers[0]);
+
             done = page.Set("commentBox").Post("subscriptCreate");
             Assert.Matches("^Web Team Alerts Subscription - 30 minutes Maintenance Mode - [0-9]{8} - Begin$", done.Text("Label10"));
 
@@ -123,6 +128,8 @@ namespace Tests
 
             WebForm past = page.Set("txtDate", DateTime.Now.AddHours(-1).ToString(Format)).Post("objectCreate");
             Assert.Equal("Error!   Start Time has already passed", past.Text("Label10"));
+            foreach (string often in new[] { "3", "4" })
+                Assert.StartsWith("Error! String was not recognized", page.Set("txtDate", "tomorrow").Set("howOftenDDL", often).Post("howOftenDDL", false).Text("Label10"));
             Assert.False(WebForm.Get(path + "?ObjectID=pageLoad").Shows("myHeader"));
         }
 
@@ -193,21 +200,26 @@ namespace Tests
         /// <summary>A page made as ASP.NET makes it, holding the named controls of its markup.</summary>
         static T NewPage<T>(params string[] controls) where T : new()
         {
+            return (T)NewPage(typeof(T), controls);
+        }
+
+        internal static object NewPage(Type type, params string[] controls)
+        {
             // Marked as Mono's ASP.NET host marks a site's domain, so that the site's own web.config,
             // copied beside the tests, is the configuration the page reads.
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
-            T page = new T();
+            object page = Activator.CreateInstance(type);
             foreach (string id in controls)
             {
-                FieldInfo field = typeof(T).GetField(id, BindingFlags.Instance | BindingFlags.NonPublic);
+                FieldInfo field = type.GetField(id, BindingFlags.Instance | BindingFlags.NonPublic);
                 field.SetValue(page, Activator.CreateInstance(field.FieldType));
             }
             return page;
         }
 
-        static T Control<T>(object page, string id)
+        internal static T Control<T>(object page, string id)
         {
             return (T)page.GetType().GetField(id, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
         }
@@ -239,6 +251,26 @@ namespace Tests
             Assert.Equal(60, ((DateTime)window.Attribute("End") - (DateTime)window.Attribute("Start")).TotalMinutes, 1);
             Assert.Equal(new[] { "lnx01.contoso.local" }, box.InMaintenance);
             Assert.Single(box.Events("SCOM2012MMScheduler", 911));
+        }
+    }
+
+    public class SchedulingPageRuleTests
+    {
+        [Theory]
+        [InlineData(typeof(Groups))]
+        [InlineData(typeof(Group))]
+        [InlineData(typeof(Class))]
+        [InlineData(typeof(Classes))]
+        [InlineData(typeof(Unix))]
+        public void ScheduleKeepsItsRecurrenceWhenTheMonthlyWeekRadioWasPicked(Type pageType)
+        {
+            // Daily, picked after the monthly "The" radio; these pages schedule only behind the licence.
+            object page = InstantPageTests.NewPage(pageType, "howOftenDDL", "DayOfMonthRadio");
+            DropDownList howOftenDDL = InstantPageTests.Control<DropDownList>(page, "howOftenDDL");
+            howOftenDDL.Items.Add("2");
+            howOftenDDL.SelectedValue = "2";
+            InstantPageTests.Control<RadioButton>(page, "DayOfMonthRadio").Checked = false;
+            Assert.Equal(2, pageType.GetMethod("howOften").Invoke(page, null));
         }
     }
 

@@ -107,11 +107,16 @@ namespace BraroZa
                     {
             
                         // Groups are read as the signed-in Windows user when SCOMAuth is on. Undo
-                        // is not in a finally block, so an exception from PopulateObjects leaves
-                        // the undo unrun.
+                        // sits in finally, so it runs even if PopulateObjects throws.
                         var ident = ((WindowsIdentity)User.Identity).Impersonate();
+                        try
+                        {
                             PopulateObjects();
-                        ident.Undo();
+                        }
+                        finally
+                        {
+                            ident.Undo();
+                        }
                     }
                     else
                     {
@@ -163,10 +168,16 @@ namespace BraroZa
                 {
 
                     // The schedule is created under the caller's Windows identity when SCOMAuth is
-                    // on; as above, Undo is skipped if doMaintenance throws.
+                    // on; as above, Undo runs even if doMaintenance throws.
                     var ident = ((WindowsIdentity)User.Identity).Impersonate();
+                    try
+                    {
                         doMaintenance();
-                    ident.Undo();
+                    }
+                    finally
+                    {
+                        ident.Undo();
+                    }
                 }
                 else
                 {
@@ -418,10 +429,8 @@ namespace BraroZa
                 getMonthlyData();
             }
 
-            // Whenever the day-of-month radio is not checked the result becomes 5 whatever was
-            // picked, including one-time, daily and weekly, so the radio's state decides the
-            // schedule type as well as the dropdown.
-            if (!DayOfMonthRadio.Checked)
+            // A monthly schedule with the day-of-month radio unchecked is the on-weeks kind, 5.
+            if (myholder == 4 && !DayOfMonthRadio.Checked)
             {
                 myholder = 5; // OnWeeks
             }
@@ -531,83 +540,93 @@ namespace BraroZa
 
         protected void howOftenDDL_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (howOftenDDL.SelectedValue == "2")  //  "2" = Daily
+            try
             {
-                DaysOrWeeksLbl.Text = "Day(s)";
-                recurrenceDiv.Visible = true; // show start and end date picker
-                monthlyDiv.Visible = false; // hide monthly options
-                xDaysDiv.Visible = true;
-                WeekDaysDiv.Visible = false; // inside xdaysdiv section (Sun, Mon, Tues, etc)
-            }
+                if (howOftenDDL.SelectedValue == "2")  //  "2" = Daily
+                {
+                    DaysOrWeeksLbl.Text = "Day(s)";
+                    recurrenceDiv.Visible = true; // show start and end date picker
+                    monthlyDiv.Visible = false; // hide monthly options
+                    xDaysDiv.Visible = true;
+                    WeekDaysDiv.Visible = false; // inside xdaysdiv section (Sun, Mon, Tues, etc)
+                }
 
-            else if (howOftenDDL.SelectedValue == "3") // Weekly
+                else if (howOftenDDL.SelectedValue == "3") // Weekly
+                {
+                    DaysOrWeeksLbl.Text = "Week(s)";
+                    recurrenceDiv.Visible = true;
+                    monthlyDiv.Visible = false;
+                    xDaysDiv.Visible = true;
+                    WeekDaysDiv.Visible = true;
+
+                    if (SiteGlobal.DateFormat == 0)
+                    {
+                        // The weekday of the chosen start date is preselected; FindByText needs a
+                        // DaysBox item whose text is the English DayOfWeek name, such as "Monday", or
+                        // it returns null and throws.
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatZero, null);
+
+                    }
+                    else if (SiteGlobal.DateFormat == 1)
+                    {
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatOne, null);
+
+                    }
+                    else if (SiteGlobal.DateFormat == 2)
+                    {
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatTwo, null);
+
+                    }
+                    string myNextDateWeekDay = DTofDayofWeek.DayOfWeek.ToString();
+
+                    DaysBox.Items.FindByText(myNextDateWeekDay).Selected = true;
+
+                }
+                else if (howOftenDDL.SelectedValue == "4") //Monthly
+                {
+                    monthlyDiv.Visible = true;
+                    recurrenceDiv.Visible = true;
+                    xDaysDiv.Visible = false;
+                    WeekDaysDiv.Visible = false;
+
+                    if (SiteGlobal.DateFormat == 0)
+                    {
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatZero, null);
+
+                    }
+                    else if (SiteGlobal.DateFormat == 1)
+                    {
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatOne, null);
+
+                    }
+                    else if (SiteGlobal.DateFormat == 2)
+                    {
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatTwo, null);
+
+                    }
+
+                    // Day is not zero-padded, so monthlyDaysBox items must have text "1" to "31"; a
+                    // missing day returns null and throws.
+                    string myNextDayOfMonth = DTofDayofWeek.Day.ToString();
+                    monthlyDaysBox.ClearSelection();
+                    monthlyDaysBox.Items.FindByText(myNextDayOfMonth).Selected = true;
+                }
+                else  // hourly or One Time selected
+                {
+                    monthlyDiv.Visible = false;  // hide monthly options
+                    recurrenceDiv.Visible = false; // hide start and end date picker
+                    xDaysDiv.Visible = false;
+                    WeekDaysDiv.Visible = false;
+                }
+
+            }
+            catch (Exception ee)
             {
-                DaysOrWeeksLbl.Text = "Week(s)";
-                recurrenceDiv.Visible = true;
-                monthlyDiv.Visible = false;
-                xDaysDiv.Visible = true;
-                WeekDaysDiv.Visible = true;
-
-                if (SiteGlobal.DateFormat == 0)
-                {
-                    // The weekday of the chosen start date is preselected; FindByText needs a
-                    // DaysBox item whose text is the English DayOfWeek name, such as "Monday", or
-                    // it returns null and throws.
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatZero, null);
-
-                }
-                else if (SiteGlobal.DateFormat == 1)
-                {
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatOne, null);
-
-                }
-                else if (SiteGlobal.DateFormat == 2)
-                {
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatTwo, null);
-
-                }
-                string myNextDateWeekDay = DTofDayofWeek.DayOfWeek.ToString();
-
-                DaysBox.Items.FindByText(myNextDateWeekDay).Selected = true;
-
+                // An unparsable start date ends here, shown in the page's error banner.
+                OutMessage.Visible = true;
+                Label10.CssClass = "col-sm-7 alert alert-danger";
+                Label10.Text = "Error! " + HttpUtility.HtmlEncode(ee.Message);
             }
-            else if (howOftenDDL.SelectedValue == "4") //Monthly
-            {
-                monthlyDiv.Visible = true;
-                recurrenceDiv.Visible = true;
-                xDaysDiv.Visible = false;
-                WeekDaysDiv.Visible = false;
-
-                if (SiteGlobal.DateFormat == 0)
-                {
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatZero, null);
-
-                }
-                else if (SiteGlobal.DateFormat == 1)
-                {
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatOne, null);
-
-                }
-                else if (SiteGlobal.DateFormat == 2)
-                {
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatTwo, null);
-
-                }
-
-                // Day is not zero-padded, so monthlyDaysBox items must have text "1" to "31"; a
-                // missing day returns null and throws.
-                string myNextDayOfMonth = DTofDayofWeek.Day.ToString();
-                monthlyDaysBox.ClearSelection();
-                monthlyDaysBox.Items.FindByText(myNextDayOfMonth).Selected = true;
-            }
-            else  // hourly or One Time selected
-            {
-                monthlyDiv.Visible = false;  // hide monthly options
-                recurrenceDiv.Visible = false; // hide start and end date picker
-                xDaysDiv.Visible = false;
-                WeekDaysDiv.Visible = false;
-            }
-
         } // end of howOftenDDL_SelectedIndexChanged
 
         protected void DayOfMonthRadio_CheckedChanged(object sender, EventArgs e)

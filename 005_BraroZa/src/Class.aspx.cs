@@ -142,12 +142,15 @@ namespace BraroZa
                         System.Security.Principal.WindowsIdentity winID = (System.Security.Principal.WindowsIdentity)User.Identity;
                         System.Security.Principal.WindowsImpersonationContext impCtx = winID.Impersonate();
 
-                        PopulateObjects();
-
-
-                        // Undo is skipped if PopulateObjects throws, unlike the try/finally used
-                        // in objectCreate_Click.
-                        impCtx.Undo();
+                        // Undo sits in finally, as in objectCreate_Click.
+                        try
+                        {
+                            PopulateObjects();
+                        }
+                        finally
+                        {
+                            impCtx.Undo();
+                        }
 
 
                     }
@@ -538,9 +541,8 @@ namespace BraroZa
             }
 
 
-            // Any schedule where the day-of-month radio is unchecked is reported as 5, including
-            // non-monthly choices, so the radio's default state decides the value for those.
-            if (!DayOfMonthRadio.Checked)
+            // A monthly schedule with the day-of-month radio unchecked is reported as 5.
+            if (value == 4 && !DayOfMonthRadio.Checked)
             {
                 value = 5;
 
@@ -669,123 +671,133 @@ namespace BraroZa
 
         protected void howOftenDDL_SelectedIndexChanged(object sender, EventArgs e)
         {
-
-
-            // Values map to recurrence kinds: 2 daily, 3 weekly, 4 monthly; anything else hides
-            // all recurrence sections.
-            if (howOftenDDL.SelectedValue == "2")
+            try
             {
-                DaysOrWeeksLbl.Text = "Day(s)";
-                recurrenceDiv.Visible = true;
-                monthlyDiv.Visible = false;
-                xDaysDiv.Visible = true;
-                WeekDaysDiv.Visible = false;
-            }
-            else if (howOftenDDL.SelectedValue == "3")
-            {
-                DaysOrWeeksLbl.Text = "Week(s)";
-                recurrenceDiv.Visible = true;
-                monthlyDiv.Visible = false;
-                xDaysDiv.Visible = true;
-
-                WeekDaysDiv.Visible = true;
-
-                //Get first day of the week selected, find match in list, set that item to selected
 
 
-
-                if (SiteGlobal.DateFormat == 0)
+                // Values map to recurrence kinds: 2 daily, 3 weekly, 4 monthly; anything else hides
+                // all recurrence sections.
+                if (howOftenDDL.SelectedValue == "2")
                 {
+                    DaysOrWeeksLbl.Text = "Day(s)";
+                    recurrenceDiv.Visible = true;
+                    monthlyDiv.Visible = false;
+                    xDaysDiv.Visible = true;
+                    WeekDaysDiv.Visible = false;
+                }
+                else if (howOftenDDL.SelectedValue == "3")
+                {
+                    DaysOrWeeksLbl.Text = "Week(s)";
+                    recurrenceDiv.Visible = true;
+                    monthlyDiv.Visible = false;
+                    xDaysDiv.Visible = true;
 
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatZero, null);
+                    WeekDaysDiv.Visible = true;
+
+                    //Get first day of the week selected, find match in list, set that item to selected
+
+
+
+                    if (SiteGlobal.DateFormat == 0)
+                    {
+
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatZero, null);
           
 
-                }
+                    }
 
-                else if (SiteGlobal.DateFormat == 1)
+                    else if (SiteGlobal.DateFormat == 1)
+                    {
+
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatOne, null);
+
+
+                    }
+
+                    else if (SiteGlobal.DateFormat == 2)
+                    {
+
+
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatTwo, null);
+
+
+
+
+                    }
+
+
+                    string myDOW = DTofDayofWeek.DayOfWeek.ToString();
+
+                    // Preselects the start date's weekday; item text must match the English DayOfWeek
+                    // name or FindByText returns null and throws.
+                    DaysBox.Items.FindByText(myDOW).Selected = true;
+                }
+                else if (howOftenDDL.SelectedValue == "4")
                 {
 
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatOne, null);
-
-
-                }
-
-                else if (SiteGlobal.DateFormat == 2)
-                {
-
-
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatTwo, null);
-
-
-
-
-                }
-
-
-                string myDOW = DTofDayofWeek.DayOfWeek.ToString();
-
-                // Preselects the start date's weekday; item text must match the English DayOfWeek
-                // name or FindByText returns null and throws.
-                DaysBox.Items.FindByText(myDOW).Selected = true;
-            }
-            else if (howOftenDDL.SelectedValue == "4")
-            {
-
-                monthlyDiv.Visible = true;
-                recurrenceDiv.Visible = true;
-                xDaysDiv.Visible = false;
-                WeekDaysDiv.Visible = false;
-                // get the day of the month for the selected date,then find match in list, set that item as selected
+                    monthlyDiv.Visible = true;
+                    recurrenceDiv.Visible = true;
+                    xDaysDiv.Visible = false;
+                    WeekDaysDiv.Visible = false;
+                    // get the day of the month for the selected date,then find match in list, set that item as selected
       
 
-                if (SiteGlobal.DateFormat == 0)
-                {
+                    if (SiteGlobal.DateFormat == 0)
+                    {
 
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatZero, null);
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatZero, null);
+
+
+                    }
+
+                    else if (SiteGlobal.DateFormat == 1)
+                    {
+
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatOne, null);
+
+
+                    }
+
+                    else if (SiteGlobal.DateFormat == 2)
+                    {
+
+
+
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatTwo, null);
+
+
+
+                    }
+
+                    // Day of month without padding, e.g. the 5th gives "5", so item text must not be
+                    // zero-padded.
+                    string myDOW = DTofDayofWeek.Day.ToString();
+                    monthlyDaysBox.ClearSelection();
+                    monthlyDaysBox.Items.FindByText(myDOW).Selected = true;
 
 
                 }
-
-                else if (SiteGlobal.DateFormat == 1)
+                else
                 {
-
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatOne, null);
-
-
+                    monthlyDiv.Visible = false;
+                    recurrenceDiv.Visible = false;
+                    xDaysDiv.Visible = false;
+                    WeekDaysDiv.Visible = false;
                 }
 
-                else if (SiteGlobal.DateFormat == 2)
-                {
 
 
 
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatTwo, null);
-
-
-
-                }
-
-                // Day of month without padding, e.g. the 5th gives "5", so item text must not be
-                // zero-padded.
-                string myDOW = DTofDayofWeek.Day.ToString();
-                monthlyDaysBox.ClearSelection();
-                monthlyDaysBox.Items.FindByText(myDOW).Selected = true;
 
 
             }
-            else
+            catch (Exception pe)
             {
-                monthlyDiv.Visible = false;
-                recurrenceDiv.Visible = false;
-                xDaysDiv.Visible = false;
-                WeekDaysDiv.Visible = false;
+                // An unparsable start date ends here, shown in the page's error banner.
+                OutMessage.Visible = true;
+                Label10.CssClass = "col-sm-7 alert alert-danger";
+                Label10.Text = "Error! " + pe.Message;
             }
-
-
-
-
-
-
         }
 
         protected void DayOfMonthRadio_CheckedChanged(Object sender, EventArgs e)
@@ -847,10 +859,14 @@ namespace BraroZa
                     System.Security.Principal.WindowsIdentity winID = (System.Security.Principal.WindowsIdentity)User.Identity;
                     System.Security.Principal.WindowsImpersonationContext impCtx = winID.Impersonate();
 
-                    PopulateObjectsInstances();
-
-
-                    impCtx.Undo();
+                    try
+                    {
+                        PopulateObjectsInstances();
+                    }
+                    finally
+                    {
+                        impCtx.Undo();
+                    }
 
 
                 }

@@ -349,7 +349,7 @@ namespace BraroZa
                 getMonthlyData();
             }
 
-            if (DayOfMonthRadio.Checked == false)
+            if (howOften == 4 && DayOfMonthRadio.Checked == false)
             {
                 howOften = 5;
 

@@ -393,9 +393,8 @@ namespace BraroZa
                 getMonthlyData();
             }
 
-            // When the day-of-month radio is not checked, the result becomes 5 whatever option was
-            // selected.
-            if (DayOfMonthRadio.Checked == false)
+            // A monthly schedule with the day-of-month radio unchecked becomes 5.
+            if (selectOption == 4 && DayOfMonthRadio.Checked == false)
             {
                 selectOption = 5;
             }

@@ -37,8 +37,14 @@ namespace BraroZa
                 if (SiteGlobal.SCOMAuth)
                 {
                     WindowsImpersonationContext impersonatedUser = ((System.Security.Principal.WindowsIdentity)User.Identity).Impersonate();
-                    PopulateObjects(); //impersonation of user
-                    impersonatedUser.Undo();
+                    try
+                    {
+                        PopulateObjects(); //impersonation of user
+                    }
+                    finally
+                    {
+                        impersonatedUser.Undo();
+                    }
                 }
                 else
                 {
@@ -154,7 +160,8 @@ namespace BraroZa
             else
             {
                 myObjectList.Add(GetObjectByID(Id));
-                objName = myObjectList[0].DisplayName + " | " + myObjectList[0].Path;
+                if (myObjectList[0] != null)
+                    objName = myObjectList[0].DisplayName + " | " + myObjectList[0].Path;
             }
             if (myObjectList[0] != null)
             {
@@ -181,9 +188,15 @@ namespace BraroZa
             if (SiteGlobal.SCOMAuth)
             {
                 WindowsImpersonationContext impersonatedUser = ((System.Security.Principal.WindowsIdentity)User.Identity).Impersonate();
-                string extendedMin = (Convert.ToInt32(HoursDDList.SelectedValue) * 60).ToString();
-                MMLinknow(serverName, extendedMin, schComment, schReason, false, Id); //impersonation of user
-                impersonatedUser.Undo();
+                try
+                {
+                    string extendedMin = (Convert.ToInt32(HoursDDList.SelectedValue) * 60).ToString();
+                    MMLinknow(serverName, extendedMin, schComment, schReason, false, Id); //impersonation of user
+                }
+                finally
+                {
+                    impersonatedUser.Undo();
+                }
             }
             else
             {
@@ -198,8 +211,14 @@ namespace BraroZa
             if (SiteGlobal.SCOMAuth)
             {
                 WindowsImpersonationContext impersonatedUser = ((System.Security.Principal.WindowsIdentity)User.Identity).Impersonate();
-                StopMMNow(serverName, Id); //impersonation of user
-                impersonatedUser.Undo();
+                try
+                {
+                    StopMMNow(serverName, Id); //impersonation of user
+                }
+                finally
+                {
+                    impersonatedUser.Undo();
+                }
             }
             else
             {
@@ -215,7 +234,8 @@ namespace BraroZa
             else
             {
                 myObjectList.Add(GetObjectByID(Id));
-                objName = myObjectList[0].DisplayName + " | " + myObjectList[0].Path;
+                if (myObjectList[0] != null)
+                    objName = myObjectList[0].DisplayName + " | " + myObjectList[0].Path;
             }
             if (myObjectList[0] != null)
             {
@@ -257,7 +277,7 @@ namespace BraroZa
             {
                 myObjectList.Add(partialTlgWinCompute);
             }
-            return myObjectList[0];
+            return myObjectList.FirstOrDefault();
         }
     }
 }

@@ -204,7 +204,7 @@ namespace BraroZa
             int howOften = Convert.ToInt32(howOftenDDL.SelectedValue);
             if (howOften == 4)
                 getMonthlyData();
-            if (DayOfMonthRadio.Checked == false)
+            if (howOften == 4 && DayOfMonthRadio.Checked == false)
                 howOften = 5;
             return howOften;
         }

@@ -116,10 +116,17 @@ namespace BraroZa
                     if (SiteGlobal.SCOMAuth)
                     {
                         // SCOM calls run under the signed-in Windows user while impersonating.
-                        // Undo returns the thread to the process identity.
+                        // Undo returns the thread to the process identity, even if
+                        // PopulateObjects throws.
                         WindowsImpersonationContext w = ((WindowsIdentity)User.Identity).Impersonate();
-                        PopulateObjects();
-                        w.Undo();
+                        try
+                        {
+                            PopulateObjects();
+                        }
+                        finally
+                        {
+                            w.Undo();
+                        }
                     }
                     else
                     {
@@ -180,8 +187,14 @@ namespace BraroZa
                 if (SiteGlobal.SCOMAuth)
                 {
                     WindowsImpersonationContext w = ((WindowsIdentity)User.Identity).Impersonate();
-                    doMaintenance();
-                    w.Undo();
+                    try
+                    {
+                        doMaintenance();
+                    }
+                    finally
+                    {
+                        w.Undo();
+                    }
                 }
                 else
                 {
@@ -462,8 +475,8 @@ namespace BraroZa
                 getMonthlyData();
             }
 
-            // Whatever the dropdown says, an unchecked day-of-month radio makes the value sent 5.
-            if (DayOfMonthRadio.Checked == false)
+            // A monthly schedule with the day-of-month radio unchecked is sent as 5.
+            if (howOftenNum == 4 && DayOfMonthRadio.Checked == false)
             {
                 howOftenNum = 5;
             }
@@ -571,88 +584,98 @@ namespace BraroZa
 
         protected void howOftenDDL_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Value 2 is daily: an interval in days with no weekday picker. Value 3 is weekly: the
-            // same interval in weeks plus the weekday picker.
-            if (howOftenDDL.SelectedValue == "2")
+            try
             {
-                DaysOrWeeksLbl.Text = "Day(s)";
-                recurrenceDiv.Visible = true;
-                monthlyDiv.Visible = false;
-                xDaysDiv.Visible = true;
-                WeekDaysDiv.Visible = false;
+                // Value 2 is daily: an interval in days with no weekday picker. Value 3 is weekly: the
+                // same interval in weeks plus the weekday picker.
+                if (howOftenDDL.SelectedValue == "2")
+                {
+                    DaysOrWeeksLbl.Text = "Day(s)";
+                    recurrenceDiv.Visible = true;
+                    monthlyDiv.Visible = false;
+                    xDaysDiv.Visible = true;
+                    WeekDaysDiv.Visible = false;
+                }
+
+                else if (howOftenDDL.SelectedValue == "3")
+                {
+                    DaysOrWeeksLbl.Text = "Week(s)";
+                    recurrenceDiv.Visible = true;
+                    monthlyDiv.Visible = false;
+                    xDaysDiv.Visible = true;
+                    WeekDaysDiv.Visible = true;
+
+                    if (SiteGlobal.DateFormat == 0)
+                    {
+                        // The start date is parsed again here so the weekday picker matches it. An
+                        // unparsable start box throws into the catch below.
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatZero, null);
+                    }
+                    else if (SiteGlobal.DateFormat == 1)
+                    {
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatOne, null);
+                    }
+                    else if (SiteGlobal.DateFormat == 2)
+                    {
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatTwo, null);
+                    }
+
+                    string dayOfWeek = DTofDayofWeek.DayOfWeek.ToString();
+
+                    // The DayOfWeek name in English, such as "Monday", must equal the text of a
+                    // DaysBox item, or FindByText returns null.
+                    DaysBox.Items.FindByText(dayOfWeek).Selected = true;
+                }
+
+                else if (howOftenDDL.SelectedValue == "4")
+                {
+                    monthlyDiv.Visible = true;
+                    recurrenceDiv.Visible = true;
+                    xDaysDiv.Visible = false;
+                    WeekDaysDiv.Visible = false;
+
+
+                    if (SiteGlobal.DateFormat == 0)
+                    {
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatZero, null);
+                    }
+                    else if (SiteGlobal.DateFormat == 1)
+                    {
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatOne, null);
+                    }
+                    else if (SiteGlobal.DateFormat == 2)
+                    {
+                        DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatTwo, null);
+                    }
+
+                    // The day number has no leading zero, for example "5". monthlyDaysBox needs an
+                    // item with exactly that text.
+                    string dayOfMonthFromDate = DTofDayofWeek.Day.ToString();
+
+                    // A DropDownList allows only one selected item, so the old selection is cleared
+                    // first.
+                    monthlyDaysBox.ClearSelection();
+
+                    monthlyDaysBox.Items.FindByText(dayOfMonthFromDate).Selected = true;
+
+
+                }
+
+                else
+                {
+                    // Any other value, the one-off schedule, hides every recurrence panel.
+                    monthlyDiv.Visible = false;
+                    recurrenceDiv.Visible = false;
+                    xDaysDiv.Visible = false;
+                    WeekDaysDiv.Visible = false;
+                }
             }
-
-            else if (howOftenDDL.SelectedValue == "3")
+            catch (Exception ex)
             {
-                DaysOrWeeksLbl.Text = "Week(s)";
-                recurrenceDiv.Visible = true;
-                monthlyDiv.Visible = false;
-                xDaysDiv.Visible = true;
-                WeekDaysDiv.Visible = true;
-
-                if (SiteGlobal.DateFormat == 0)
-                {
-                    // The start date is parsed again here so the weekday picker matches it. An
-                    // unparsable start box throws, and this handler has no catch.
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatZero, null);
-                }
-                else if (SiteGlobal.DateFormat == 1)
-                {
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatOne, null);
-                }
-                else if (SiteGlobal.DateFormat == 2)
-                {
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatTwo, null);
-                }
-
-                string dayOfWeek = DTofDayofWeek.DayOfWeek.ToString();
-
-                // The DayOfWeek name in English, such as "Monday", must equal the text of a
-                // DaysBox item, or FindByText returns null.
-                DaysBox.Items.FindByText(dayOfWeek).Selected = true;
-            }
-
-            else if (howOftenDDL.SelectedValue == "4")
-            {
-                monthlyDiv.Visible = true;
-                recurrenceDiv.Visible = true;
-                xDaysDiv.Visible = false;
-                WeekDaysDiv.Visible = false;
-
-
-                if (SiteGlobal.DateFormat == 0)
-                {
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatZero, null);
-                }
-                else if (SiteGlobal.DateFormat == 1)
-                {
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatOne, null);
-                }
-                else if (SiteGlobal.DateFormat == 2)
-                {
-                    DTofDayofWeek = DateTime.ParseExact(txtDate.Text, SiteGlobal.timeFormatTwo, null);
-                }
-
-                // The day number has no leading zero, for example "5". monthlyDaysBox needs an
-                // item with exactly that text.
-                string dayOfMonthFromDate = DTofDayofWeek.Day.ToString();
-
-                // A DropDownList allows only one selected item, so the old selection is cleared
-                // first.
-                monthlyDaysBox.ClearSelection();
-
-                monthlyDaysBox.Items.FindByText(dayOfMonthFromDate).Selected = true;
-
-
-            }
-
-            else
-            {
-                // Any other value, the one-off schedule, hides every recurrence panel.
-                monthlyDiv.Visible = false;
-                recurrenceDiv.Visible = false;
-                xDaysDiv.Visible = false;
-                WeekDaysDiv.Visible = false;
+                // An unparsable start date ends here, shown in the page's error banner.
+                OutMessage.Visible = true;
+                Label10.CssClass = "col-sm-7 alert alert-danger";
+                Label10.Text = "Error! " + ex.Message;
             }
         }
 
