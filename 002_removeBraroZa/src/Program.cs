@@ -36,21 +36,27 @@ namespace removeBraroZa
         
         public static void DeleteApplicationPool()
         {
-               ServerManager serverMgr = new ServerManager();
+            using (ServerManager serverMgr = new ServerManager())
+            {
                 ApplicationPool appPool = serverMgr.ApplicationPools["BraroZaAPPPool"];
                 ApplicationPoolCollection appPoolCol = serverMgr.ApplicationPools;
                
                 appPoolCol.Remove(appPool);
                 serverMgr.CommitChanges();        
+            }
         }
 
         private static void DeleteWebsite()
         {
-            ServerManager serverMgr = new ServerManager();
-            Site defaultSite = serverMgr.Sites["Default Web Site"];
-            var defaultApp = defaultSite.Applications["/BraroZa"];
-            defaultSite.Applications.Remove(defaultApp);
-            serverMgr.CommitChanges();
+            using (ServerManager serverMgr = new ServerManager())
+            {
+                Site defaultSite = serverMgr.Sites["Default Web Site"];
+                var defaultApp = defaultSite.Applications["/BraroZa"];
+                // An application already removed by an earlier run is left alone, so the pool still goes.
+                if (defaultApp != null)
+                    defaultSite.Applications.Remove(defaultApp);
+                serverMgr.CommitChanges();
+            }
         }
 
         /// <summary>
