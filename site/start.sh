@@ -13,8 +13,8 @@ if [ -z "$SCOM_STANDIN" ] || [ -z "$TASKS_STANDIN" ]; then
     export SCOM_STANDIN="$WORK/scom-state.xml" TASKS_STANDIN="$WORK/tasks"
 fi
 export MONO_EVENTLOG_TYPE="local:$WORK/eventlog" MONO_IOMAP=all
-sed -e "s#@WORK@#$WORK#g; s#@SITE@#$ROOT/005_BraroZa#g; s#@PORT@#$PORT#g; s#@FCGIPORT@#$FCGIPORT#g" "$ROOT/site/nginx.conf" > "$WORK/nginx.conf"
-fastcgi-mono-server4 /applications=/:"$ROOT/005_BraroZa" /socket=tcp:127.0.0.1:$FCGIPORT > "$WORK/fastcgi.log" 2>&1 &
+sed -e "s#@WORK@#$WORK#g; s#@SITE@#$ROOT/BraroZa#g; s#@PORT@#$PORT#g; s#@FCGIPORT@#$FCGIPORT#g" "$ROOT/site/nginx.conf" > "$WORK/nginx.conf"
+fastcgi-mono-server4 /applications=/:"$ROOT/BraroZa" /socket=tcp:127.0.0.1:$FCGIPORT > "$WORK/fastcgi.log" 2>&1 &
 echo $! > "$WORK/fastcgi.pid"
 nginx -c "$WORK/nginx.conf"
 echo "BraroZa site: http://127.0.0.1:$PORT/"
