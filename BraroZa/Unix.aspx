@@ -1,4 +1,4 @@
-<%@ Page Title="Unix" Language="C#" MasterPageFile="~/Site.Master" AutoEventWireup="true" CodeBehind="src/Unix_aspx.cs" Inherits="BraroZa.Unix" %>
+<%@ Page Title="Unix" Language="C#" MasterPageFile="~/Site.Master" AutoEventWireup="true" CodeBehind="src/Unix.aspx.cs" Inherits="BraroZa.Unix" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <div id="myHeader" runat="server">
         <asp:Image ID="myImage1" runat="server" AlternateText="Unix" />
