@@ -186,10 +186,10 @@ namespace Tests
             Assert.Equal("lnx01.contoso.local", Core.GetUnixComputers().Single().DisplayName);
             Assert.Contains("Microsoft.Unix.Computer", Core.GetLocalClasses());
             Assert.Equal(5, Core.GetSQLClassesTwo().Count);
-            Assert.Equal(Core.GetSQLComputers(), Core.GetLocalOjbects("Microsoft.Windows.Computer"));
+            Assert.Equal(Core.GetSQLComputers(), Core.GetLocalObjects("Microsoft.Windows.Computer"));
             string classId = Core.GetBestClass(Web01);
             Assert.Equal("ea99500d-8d52-fc52-b5a5-10dcd1e9d2bd", classId);
-            Assert.Equal(4, Core.GetSQLOjbects(classId).Count);
+            Assert.Equal(4, Core.GetSQLObjects(classId).Count);
             Assert.Null(Core.GetBestClass(Guid.NewGuid().ToString()));
             Assert.Equal("Subscription7c3f9e21_dba", Core.GetSubscriptions()["DBA On Call"]);
         }

@@ -897,12 +897,9 @@ namespace BraroZa
 
 
             // Throws when no class is selected, since SelectedItem is null.
-            string myselect = ObjectDDList1.SelectedItem.Value.ToString();
+            string myselect = ObjectDDList1.SelectedItem.Value;
 
-            List<ScomObject> myInstances = new List<ScomObject>();
-
- 
-            myInstances=Core.GetOjbects(myselect);
+            List<ScomObject> myInstances = Core.GetObjects(myselect);
             objectInstancesDDList1.Items.Clear();
             if (myInstances.Count == 0)
             {

@@ -286,9 +286,8 @@ namespace BraroZa
 
         public void PopulateObjects()
         {
-            string classGuid = classesDDList1.SelectedItem.Value.ToString();
-            List<ScomObject> objects = new List<ScomObject>();
-            objects = Core.GetSQLOjbects(classGuid);
+            string classGuid = classesDDList1.SelectedItem.Value;
+            List<ScomObject> objects = Core.GetSQLObjects(classGuid);
             objectrDDList1.Items.Clear();
             if (objects.Count == 0)
             {

@@ -54,10 +54,7 @@ namespace BraroZa
 
         public List<string> GetObjects(string currentClass)
         {
-            List<string> firningObj = new List<string>();
-            firningObj = Core.GetLocalOjbects(currentClass);
-
-            return (firningObj);
+            return Core.GetLocalObjects(currentClass);
         }
 
         public void scheduleMM(string objName, string schMin, string schComment, string schReason, int schType, string schClass, string schTime, int schOften, List<string> monthsList, List<string> monthlyDaysList, List<string> WeekOfMonthList, List<string> DayOfWeekList, string endRecDate)

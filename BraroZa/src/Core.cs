@@ -34,14 +34,14 @@ namespace BraroZa
             return new ManagementGroup(SiteGlobal.ConnectionInfo).EntityTypes.GetClasses().OrderBy(c => c.DisplayName).ToList();
         }
 
-        public static List<ScomObject> GetOjbects(string classId)
+        public static List<ScomObject> GetObjects(string classId)
         {
             return ToScomObjects(ObjectsOf("Id", classId));
         }
 
-        public static List<ScomObject> GetSQLOjbects(string classGuid)
+        public static List<ScomObject> GetSQLObjects(string classGuid)
         {
-            return GetOjbects(classGuid);
+            return GetObjects(classGuid);
         }
 
         public static List<ScomObject> GetSQLGroupsTwo()
@@ -88,7 +88,7 @@ namespace BraroZa
             return GetClasses().Select(c => c.Name).ToList();
         }
 
-        public static List<string> GetLocalOjbects(string className)
+        public static List<string> GetLocalObjects(string className)
         {
             return ObjectsOf("Name", className).Select(o => o.DisplayName).ToList();
         }
