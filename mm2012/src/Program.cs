@@ -35,56 +35,56 @@ namespace mm2012
                  * 5 - Reason
                  * 6 - Class Name
                  * 7 - Match on Full Name (True or False)
-                 * 8 - Agent Pathing Enabled
+                 * 8 - Group (True or False)
                  */
 
                 //Get User Arguments
-                string partialMemberFQDNs = args[0];
+                string managementServer = args[0];
                 string objectNames = args[1];
                 string numberOfMinutes = args[2];
                 string comment = args[3];
                 string reason = args[4];
-                string comparator = args[5];
+                string className = args[5];
                 // Convert.ToBoolean accepts only "True" or "False" in any case. Any other text
                 // throws a FormatException.
-                bool willOverride = Convert.ToBoolean(args[6]);
-                bool agentPathingEnabled = Convert.ToBoolean(args[7]);
+                bool matchFullName = Convert.ToBoolean(args[6]);
+                bool isGroup = Convert.ToBoolean(args[7]);
                 // The reason text is matched to a MaintenanceModeReason name without regard to
                 // case. An unknown name throws before any connection is made.
                 MaintenanceModeReason reasonArg = (MaintenanceModeReason)Enum.Parse(typeof(MaintenanceModeReason), reason, true);
 
                 //Connect to Management console 
-                ManagementGroup mg = new ManagementGroup(partialMemberFQDNs);
+                ManagementGroup mg = new ManagementGroup(managementServer);
 
                 //Parse out the names provided
-                string[] name = objectNames.Split(',');
+                string[] names = objectNames.Split(',');
 
                 // With argument 8 false, each comma-separated name is searched within one class.
                 // With it true, the second argument is treated as a single group name.
-                if (agentPathingEnabled == false)
+                if (isGroup == false)
                 {
-                    foreach (string curName in name)
+                    foreach (string curName in names)
                     {
                         //Filter classes by the provided class name
-                        string quote = "'" + comparator + "'";
+                        string quote = "'" + className + "'";
                         string criteriaString = "Name = " + quote;
 
                         ManagementPackClassCriteria criteria = new ManagementPackClassCriteria(criteriaString);
                         IList<ManagementPackClass> agentClass = mg.EntityTypes.GetClasses(criteria);
                         //Get all objects of the first matching class
-                        List<MonitoringObject> windowsComputer = new List<MonitoringObject>();
+                        List<MonitoringObject> classObjects = new List<MonitoringObject>();
                         // Takes only the first class returned for the criteria. If no class
                         // matches, indexing throws and the catch ends the whole run. The class
                         // lookup is repeated for every name.
                         var reader = mg.EntityObjects.GetObjectReader<MonitoringObject>(agentClass[0], ObjectQueryOptions.Default);
-                        windowsComputer.AddRange(reader);
+                        classObjects.AddRange(reader);
 
 
                         //What are we looking for? Object Displayname or FullName
-                        foreach (PartialMonitoringObject computerFilter in windowsComputer)
+                        foreach (PartialMonitoringObject computerFilter in classObjects)
                         {
 
-                            if (willOverride == false)
+                            if (matchFullName == false)
                             {
                                 // A DisplayName match ignores case. Every object of the class with
                                 // that name is scheduled, so duplicate display names all enter
@@ -150,7 +150,7 @@ namespace mm2012
                                 }
 
                             }
-                            else if (willOverride == true)
+                            else if (matchFullName == true)
                             {
                                 // This branch uses an exact, case-sensitive FullName match. It
                                 // never checks for an existing window, so a matching object is
@@ -173,8 +173,8 @@ namespace mm2012
 
                     }
                 }
-                //Agent pathing enabled
-                else if (agentPathingEnabled == true)
+                //Group members
+                else if (isGroup == true)
                 {
                     //Get the group class object
                     ManagementPackClass groupClass = mg.EntityTypes.GetClass(SystemClass.Group);
@@ -182,13 +182,13 @@ namespace mm2012
                     //Get Management Servers for filtering out
                     IList<ManagementServer> ms = mg.Administration.GetAllManagementServers();
 
-                    bool count = false;
+                    bool isManagementServer = false;
                     //get all group objects
-                    List<MonitoringObject> windowsComputer = new List<MonitoringObject>();
+                    List<MonitoringObject> groups = new List<MonitoringObject>();
                     var reader = mg.EntityObjects.GetObjectReader<MonitoringObject>(groupClass, ObjectQueryOptions.Default);
-                    windowsComputer.AddRange(reader);
+                    groups.AddRange(reader);
 
-                    foreach (MonitoringObject mo in windowsComputer)
+                    foreach (MonitoringObject mo in groups)
                     {
                         // The whole fourth-from-top argument string is compared here, not the
                         // comma-split names. The match is exact and case-sensitive, and every
@@ -205,7 +205,7 @@ namespace mm2012
 
                                 // Reset for each member, so one management server match does not
                                 // carry over and exclude the members that follow.
-                                count = false;
+                                isManagementServer = false;
                                 //object is a management server
                                 foreach (ManagementServer curr in ms)
                                 {
@@ -214,12 +214,12 @@ namespace mm2012
                                     // path.
                                     if (mo2.Id == curr.Id)
                                     {
-                                        count = true;
+                                        isManagementServer = true;
                                         break;
                                     }
                                 }
 
-                                if (!count)
+                                if (!isManagementServer)
                                 {
                                     DateTime date = DateTime.Now;
                                     date = date.AddMinutes(Convert.ToDouble(numberOfMinutes));

@@ -17,23 +17,23 @@ namespace notificationMM {
                 bool all = Convert.ToBoolean(args[3]);
 
                 ManagementGroup grp = new ManagementGroup(manServer);
-                NotificationSubscription notSubName = grp.Notifications.GetNotificationSubscription(subname);
+                NotificationSubscription subscription = grp.Notifications.GetNotificationSubscription(subname);
                 
                 if (!enabled) {
-                    notSubName.Enabled = false;
-                    notSubName.Update();
-                    Console.WriteLine(notSubName.DisplayName + " " + notSubName.Name + " Has been disabled");
+                    subscription.Enabled = false;
+                    subscription.Update();
+                    Console.WriteLine(subscription.DisplayName + " " + subscription.Name + " Has been disabled");
                 } else  if (enabled){
-                    notSubName.Enabled = true;
+                    subscription.Enabled = true;
                     // A true flag calls Update with no argument; a false flag passes true to
                     // Update.
                     if (all) {
-                        notSubName.Update();
+                        subscription.Update();
                     }
                     else {
-                        notSubName.Update(true);
+                        subscription.Update(true);
                     }
-                        Console.WriteLine(notSubName.DisplayName + " " + notSubName.Name + " Has been enabled");
+                        Console.WriteLine(subscription.DisplayName + " " + subscription.Name + " Has been enabled");
                 }
 
             }
