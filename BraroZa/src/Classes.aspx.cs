@@ -375,58 +375,58 @@ namespace BraroZa
                 }
             }
 
-            mmschedule hereWeGo = new mmschedule();
+            mmschedule schedule = new mmschedule();
             Random random = new Random();
-            int ranNum = random.Next(10000000, 99999999);
-            hereWeGo.Displaynames = Displaynames;
-            hereWeGo.Guids = Guids;
-            hereWeGo.Numberofmin = GetNumberofMin();
-            hereWeGo.Comment = commentBox.Text;
-            if (hereWeGo.Comment == string.Empty)
+            int randomNumber = random.Next(10000000, 99999999);
+            schedule.Displaynames = Displaynames;
+            schedule.Guids = Guids;
+            schedule.Numberofmin = GetNumberofMin();
+            schedule.Comment = commentBox.Text;
+            if (schedule.Comment == string.Empty)
             {
-                hereWeGo.Comment = ranNum.ToString();
+                schedule.Comment = randomNumber.ToString();
             }
-            hereWeGo.Category = categoryBox.Text;
-            hereWeGo.Howoften = howOften();
+            schedule.Category = categoryBox.Text;
+            schedule.Howoften = howOften();
 
-            return (hereWeGo);
+            return (schedule);
 
         }
 
         public void getMonthlyData()
         {
-            foreach (ListItem u in MonthsListBox.Items)
+            foreach (ListItem item in MonthsListBox.Items)
             {
-                if (u.Selected)
+                if (item.Selected)
                 {
-                    monthsList.Add(u.Value);
+                    monthsList.Add(item.Value);
                 }
             }
 
             if (DayOfMonthRadio.Checked)
             {
-                foreach (ListItem y in monthlyDaysBox.Items)
+                foreach (ListItem item in monthlyDaysBox.Items)
                 {
-                    if (y.Selected)
+                    if (item.Selected)
                     {
-                        monthlyDaysList.Add(y.Value);
+                        monthlyDaysList.Add(item.Value);
                     }
                 }
             }
             else
             {
-                foreach (ListItem z in WeekOfMonthBox.Items)
+                foreach (ListItem item in WeekOfMonthBox.Items)
                 {
-                    if (z.Selected)
+                    if (item.Selected)
                     {
-                        WeekOfMonthList.Add(z.Value);
+                        WeekOfMonthList.Add(item.Value);
                     }
                 }
-                foreach (ListItem zz in DayOfWeekBox.Items)
+                foreach (ListItem item in DayOfWeekBox.Items)
                 {
-                    if (zz.Selected)
+                    if (item.Selected)
                     {
-                        DayOfWeekList.Add(zz.Value);
+                        DayOfWeekList.Add(item.Value);
                     }
                 }
             }

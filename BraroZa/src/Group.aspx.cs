@@ -410,7 +410,7 @@ namespace BraroZa
         public mmschedule getWebData()
         {
 
-            string Select = "";
+            string guids = "";
             string displayName = "";
 
             // -1 means no group is selected.
@@ -425,7 +425,7 @@ namespace BraroZa
                     if (li.Selected)
                     {
                         // Guids and names are joined with a trailing comma, for example "g1,g2,".
-                        Select += li.Value + ",";
+                        guids += li.Value + ",";
                         displayName += li.Text + ",";
                     }
                 }
@@ -435,16 +435,16 @@ namespace BraroZa
 
             Random rnd = new Random();
             // An 8-digit random number is used as the comment when the comment box is left empty.
-            int month = rnd.Next(10000000, 99999999);
+            int randomNumber = rnd.Next(10000000, 99999999);
 
             maintMode.Displaynames = displayName;
-            maintMode.Guids = Select;
+            maintMode.Guids = guids;
             maintMode.Numberofmin = GetNumberofMin();
 
             maintMode.Comment = commentBox.Text;
             if (maintMode.Comment == String.Empty)
             {
-                maintMode.Comment = month.ToString();
+                maintMode.Comment = randomNumber.ToString();
             }
             maintMode.Category = categoryBox.Text;
             maintMode.Howoften = howOften();

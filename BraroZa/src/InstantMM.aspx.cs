@@ -61,7 +61,7 @@ namespace BraroZa
         }
         public void LoadPage()
         {
-            bool realMinium = false;
+            bool realMinimum = false;
             serverName = Request.Params.Get("ComputerName");
             Id = Request.Params.Get("Id");
             schMin = Request.Params.Get("Min");
@@ -70,9 +70,8 @@ namespace BraroZa
             //option 1, No ComputerName Parameter, use remote host name
             if (serverName == null)
             {
-                System.Net.IPHostEntry ip = new System.Net.IPHostEntry();
-                ip = System.Net.Dns.GetHostEntry(HttpContext.Current.Request.ServerVariables["REMOTE_HOST"]);
-                serverName = ip.HostName.ToString();
+                System.Net.IPHostEntry ip = System.Net.Dns.GetHostEntry(HttpContext.Current.Request.ServerVariables["REMOTE_HOST"]);
+                serverName = ip.HostName;
             }
             if (schMin == null)
             {
@@ -80,7 +79,7 @@ namespace BraroZa
                 if (Convert.ToInt64(schMin) < 5)
                 {
                     schMin = "6";
-                    realMinium = true;
+                    realMinimum = true;
                 }
             }
             // only make enty into SCOM if page is not a post
@@ -91,7 +90,7 @@ namespace BraroZa
                     myAction = myAction.ToLower();
                     if (myAction == "start")
                     {
-                        MMLinknow(serverName, schMin, schComment, schReason, realMinium, Id);
+                        MMLinknow(serverName, schMin, schComment, schReason, realMinimum, Id);
                     }
                     else if (myAction == "stop")
                     {
@@ -100,7 +99,7 @@ namespace BraroZa
                 }
                 else
                 {
-                    MMLinknow(serverName, schMin, schComment, schReason, realMinium, Id);
+                    MMLinknow(serverName, schMin, schComment, schReason, realMinimum, Id);
                 }
             }  //isPostback
             
@@ -149,7 +148,7 @@ namespace BraroZa
                 LicenseLink.Attributes["Class"] = "alert alert-danger"; LicenseLink.Visible = true;
             }
         }
-        public void MMLinknow(string objName, string schMin, string schComment, string schReason, bool realMinium, string objectId)
+        public void MMLinknow(string objName, string schMin, string schComment, string schReason, bool realMinimum, string objectId)
         {
             string MoreComment = "";
             string myHostName = Dns.GetHostEntry("").HostName;
@@ -167,7 +166,7 @@ namespace BraroZa
             {
                 MaintenanceModeReason schModeReason = (MaintenanceModeReason)Enum.Parse(typeof(MaintenanceModeReason), schReason, true);
                 myObjectList[0].ScheduleMaintenanceMode(DateTime.UtcNow, DateTime.UtcNow.AddMinutes(Convert.ToDouble(schMin)), schModeReason, SchedMMComment, TraversalDepth.Recursive);
-                if (realMinium == true)
+                if (realMinimum == true)
                 {
                     schMin = "5";
                     MoreComment = " (The Minimum)";
@@ -273,9 +272,9 @@ namespace BraroZa
             
             List<PartialMonitoringObject> myObjectList = new List<PartialMonitoringObject>();
             //main code, returned List of objects found
-            foreach (PartialMonitoringObject partialTlgWinCompute in objectReader)
+            foreach (PartialMonitoringObject foundObject in objectReader)
             {
-                myObjectList.Add(partialTlgWinCompute);
+                myObjectList.Add(foundObject);
             }
             return myObjectList.FirstOrDefault();
         }

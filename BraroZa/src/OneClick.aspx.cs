@@ -118,21 +118,19 @@ namespace BraroZa
 
         public void doOneClick()
         {
-            string obStr = null;
-            obStr = Request.Params.Get("ComputerName");
-            if (obStr == null)
+            string computerName = Request.Params.Get("ComputerName");
+            if (computerName == null)
             {
-                IPHostEntry servIP = new IPHostEntry();
-                string varserv = System.Web.HttpContext.Current.Request.ServerVariables["REMOTE_HOST"];
-                obStr = Dns.GetHostEntry(varserv).HostName.ToString();
+                string remoteHost = System.Web.HttpContext.Current.Request.ServerVariables["REMOTE_HOST"];
+                computerName = Dns.GetHostEntry(remoteHost).HostName;
             }
 
             string time = ConfigurationManager.AppSettings["OneClickMin"];
             string schdComment = "Server Maintenance";
 
-            string mmreasonss = "PlannedOther";
+            string reason = "PlannedOther";
 
-            MMLinknow(obStr, time, schdComment, mmreasonss);
+            MMLinknow(computerName, time, schdComment, reason);
         }
         public void MMLinknow(string objName, string schMin, string schComment, string schReason)
         {
@@ -142,14 +140,14 @@ namespace BraroZa
             string schComment1 = "Server Maintenance" + Core.getUserName(true);
             bool EventAudit = Convert.ToBoolean(ConfigurationManager.AppSettings["EventAuditing"]);
 
-            List<PartialMonitoringObject> pMo = new List<PartialMonitoringObject>();
+            List<PartialMonitoringObject> myObjectList = new List<PartialMonitoringObject>();
 
-            pMo.Add(GetComputerObject(objName));
+            myObjectList.Add(GetComputerObject(objName));
 
-            if (pMo[0] != null)
+            if (myObjectList[0] != null)
             {
                 MaintenanceModeReason schReason1 = (MaintenanceModeReason)Enum.Parse(typeof(MaintenanceModeReason), schReason, true);
-                pMo[0].ScheduleMaintenanceMode(DateTime.Now.ToUniversalTime(), DateTime.Now.AddMinutes(Convert.ToDouble(schMin)).ToUniversalTime(), schReason1, schComment1, TraversalDepth.Recursive);
+                myObjectList[0].ScheduleMaintenanceMode(DateTime.Now.ToUniversalTime(), DateTime.Now.AddMinutes(Convert.ToDouble(schMin)).ToUniversalTime(), schReason1, schComment1, TraversalDepth.Recursive);
                 Label1.Text = "Server " + HttpUtility.HtmlEncode(objName1) + " has been placed into Maintenance Mode for " + HttpUtility.HtmlEncode(schMin) + " Minutes";
 
                 if (EventAudit)
@@ -174,12 +172,10 @@ namespace BraroZa
         {
 
 
-            List<PartialMonitoringObject> pMo = Core.GetComputers();
-            List<PartialMonitoringObject> pUo = Core.GetUnixComputers();
+            List<PartialMonitoringObject> computers = Core.GetComputers();
+            List<PartialMonitoringObject> unixComputers = Core.GetUnixComputers();
 
-            pMo.AddRange(pUo);
-
-            List<PartialMonitoringObject> computers = pMo;
+            computers.AddRange(unixComputers);
 
             return computers.Find(i => i.DisplayName.ToLower() == objName.ToLower());
         }

@@ -213,13 +213,13 @@ namespace BraroZa
         {
             string[] rtnStr = new string[8];
 
-            Random rndNum = new Random();
-            int rndTest = rndNum.Next(10000000, 99999999);
+            Random random = new Random();
+            int randomNumber = random.Next(10000000, 99999999);
             rtnStr[0] = SubscriptionDDList1.SelectedValue;//subscription id
             rtnStr[1] = GetNumberofMin();//minutes
             rtnStr[2] = commentBox.Text; ;//comment
             if (rtnStr[2] == String.Empty)
-                rtnStr[2] = rndTest.ToString();
+                rtnStr[2] = randomNumber.ToString();
             rtnStr[3] = "Microsoft.Windows.Computer"; //classid
             rtnStr[4] = "test";
             rtnStr[5] = howOften().ToString();
