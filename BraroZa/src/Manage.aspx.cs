@@ -41,7 +41,7 @@ namespace BraroZa
                 {
                     RefreshList();
                     listBox1.SelectedIndex = 0;
-                    PopulateStuff();
+                    PopulateSelectedTask();
                 }
             }
             catch (Exception ex)
@@ -58,7 +58,6 @@ namespace BraroZa
         try
             {
                 TaskService ts = new TaskService();
-                TaskFolder rootfolder = ts.RootFolder;
 
 
                 if (listBox1.SelectedItem != null)
@@ -81,7 +80,7 @@ namespace BraroZa
         { 
         try
             {
-                PopulateStuff();
+                PopulateSelectedTask();
             }
             catch (Exception ex)
             {
@@ -112,7 +111,7 @@ namespace BraroZa
                 Response.Write("Cannot connect to server \n\n" + ex.Message); 
             }      
         }
-        private void PopulateStuff()
+        private void PopulateSelectedTask()
         {
             TaskService ts = new TaskService();
             TaskFolder rootfolder = ts.RootFolder;
@@ -231,7 +230,7 @@ namespace BraroZa
                     }
                 }
 
-                PopulateStuff();
+                PopulateSelectedTask();
             }
             catch (Exception ex)
             {
@@ -256,7 +255,7 @@ namespace BraroZa
                     }
                 }
 
-                PopulateStuff();
+                PopulateSelectedTask();
             }
             catch (Exception ex)
             {
@@ -292,7 +291,7 @@ namespace BraroZa
         else if (words[5] == @"Scheduler\mm2012.exe")
         {
             string className = words[11];
-            bool className2 = Convert.ToBoolean(words[12]);
+            bool matchFullName = Convert.ToBoolean(words[12]);
             bool groupSwitch = Convert.ToBoolean(words[13]);
 
             string objList = words[7].Replace("\"", "");
@@ -306,21 +305,21 @@ namespace BraroZa
                     string classNameQ = "'" + className.Replace("'", "''") + "'";
                     ManagementPackClassCriteria monitoringClassCriteria = new ManagementPackClassCriteria("Name = " + classNameQ);
                     IList<ManagementPackClass> mpClasses = managementGroup.EntityTypes.GetClasses(monitoringClassCriteria);
-                    List<MonitoringObject> taskAgent = new List<MonitoringObject>();
-                    IObjectReader<MonitoringObject> moTaskagent = managementGroup.EntityObjects.GetObjectReader<MonitoringObject>(mpClasses[0], ObjectQueryOptions.Default);
+                    List<MonitoringObject> classObjects = new List<MonitoringObject>();
+                    IObjectReader<MonitoringObject> reader = managementGroup.EntityObjects.GetObjectReader<MonitoringObject>(mpClasses[0], ObjectQueryOptions.Default);
 
-                    taskAgent.AddRange(moTaskagent);
+                    classObjects.AddRange(reader);
 
-                    foreach (PartialMonitoringObject retrieveObject in taskAgent)
+                    foreach (PartialMonitoringObject retrieveObject in classObjects)
                     {
-                        if (className2 == false)
+                        if (matchFullName == false)
                         {
                             if (retrieveObject.DisplayName.ToLower() == obj.ToLower())
                             {
                                 retrieveObject.StopMaintenanceMode(DateTime.UtcNow);
                             }
                         }
-                        else if (className2 == true)
+                        else if (matchFullName == true)
                         {
 
                             if (retrieveObject.FullName == obj)
@@ -334,12 +333,12 @@ namespace BraroZa
             else if (groupSwitch == true)
             {
                 ManagementPackClass mpClass = managementGroup.EntityTypes.GetClass(SystemClass.Group);
-                List<MonitoringObject> taskAgent = new List<MonitoringObject>();
-                IObjectReader<MonitoringObject> moTaskagent = managementGroup.EntityObjects.GetObjectReader<MonitoringObject>(mpClass, ObjectQueryOptions.Default);
+                List<MonitoringObject> groups = new List<MonitoringObject>();
+                IObjectReader<MonitoringObject> reader = managementGroup.EntityObjects.GetObjectReader<MonitoringObject>(mpClass, ObjectQueryOptions.Default);
 
-                taskAgent.AddRange(moTaskagent);
+                groups.AddRange(reader);
 
-                foreach (MonitoringObject retrieveObject in taskAgent)
+                foreach (MonitoringObject retrieveObject in groups)
                 {
                     if (retrieveObject.DisplayName == objList)
                     {

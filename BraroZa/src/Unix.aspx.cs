@@ -486,7 +486,7 @@ namespace BraroZa
         public mmschedule getWebData()
         {
             string rtnMachines = "";
-            string rtnDesplayNames = "";
+            string rtnDisplayNames = "";
 
             foreach (ListItem item in ObjectDDList1.Items)
             {
@@ -495,7 +495,7 @@ namespace BraroZa
                     // Both strings keep a trailing comma. For example, two servers give
                     // "id1,id2,". Ids and names stay in the same order.
                     rtnMachines = rtnMachines + item.Value + ",";
-                    rtnDesplayNames = rtnDesplayNames + item.Text + ",";
+                    rtnDisplayNames = rtnDisplayNames + item.Text + ",";
 
                 }
             }
@@ -503,7 +503,7 @@ namespace BraroZa
 
             mmschedule myData = new mmschedule();
 
-            myData.Displaynames = rtnDesplayNames;
+            myData.Displaynames = rtnDisplayNames;
             myData.Guids = rtnMachines;
             myData.Numberofmin = GetNumberofMin();
             myData.Comment = commentBox.Text;
