@@ -117,8 +117,7 @@ namespace BraroZa
         {
             try
             {
-                mmschedule scheduleSettings = new mmschedule();
-                scheduleSettings = getWebData();
+                mmschedule scheduleSettings = getWebData();
 
                 if (beginDate < DateTime.Now)
                     throw new Exception("  Start Time has already passed");

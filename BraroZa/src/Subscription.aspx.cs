@@ -89,10 +89,9 @@ namespace BraroZa
         {
             try
             {
-                string[] data = new string[8];
                 bool NotifyOnEnd = false;
 
-                data = getWebData();
+                string[] data = getWebData();
                 if (data[7] == "Yes")
                 {
                     NotifyOnEnd = true;
@@ -157,8 +156,7 @@ namespace BraroZa
         /***FUNCTIONS***/
         public void PopulateSubs()
         {
-            SortedDictionary<string, string> idDict = new SortedDictionary<string, string>();
-            idDict = Core.GetSubscriptions();
+            SortedDictionary<string, string> idDict = Core.GetSubscriptions();
 
             SubscriptionDDList1.Items.Clear();
             SubscriptionDDList1.DataSource = idDict;
