@@ -466,8 +466,6 @@ namespace BraroZa
             myms.NumDaysOrWeeks = NumDaysOrWeeksBox.Text;
 
             int myDaysSelected = 0;
-            List<string> myTextValue = new List<string>();
-            List<ListItem> MyItemsList = new List<ListItem>();
             // Each selected day's Value is added into one number, so the values must not overlap
             // when summed or two selections could give the same total.
             foreach (int index in DaysBox.GetSelectedIndices())

@@ -221,7 +221,6 @@ namespace BraroZa
             }
             else
             {
-                string extendedMin = (Convert.ToInt32(HoursDDList.SelectedValue) * 60).ToString();
                 StopMMNow(serverName, Id);
             }
         }
